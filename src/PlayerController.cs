@@ -374,7 +374,7 @@ public class PlayerController : MonoBehaviour {
     {
         GameObject pickObject = EasyTouch.GetCurrentPickedObject(gesture.fingerIndex);
         if (pickObject != null)
-            if (!isDead || !isPause)
+            if (!isDead && !isPause)
             {
                 if (pickObject.name == "ButtonRight")
                 {
@@ -432,7 +432,7 @@ public class PlayerController : MonoBehaviour {
     void On_TouchStart(Gesture gesture)
     {
         if (gesture.pickObject != null)
-            if (!isWin || !isPause || !this.isDead)
+            if (!isWin && !isPause && !this.isDead)
             {
                 // Jumping is allowed only when grounded, so no double jumps.
                 if (controller.isGrounded == true && gesture.pickObject.name == "ButtonJump")

@@ -47,11 +47,12 @@ public static class Program
         Console.WriteLine("Android back key: loaded level " + Application.loadedLevel);
     }
 
-    private static void Frames(int count)
+    /// <summary>Runs count frames of the given length in seconds; the tests run theirs with it too.</summary>
+    public static void Frames(int count, float seconds = 0.02f)
     {
         for (int i = 0; i < count; i++)
         {
-            Engine.Frame(0.02f);
+            Engine.Frame(seconds);
         }
     }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using AnimationOrTween;
 using UnityEngine;
 using Xunit;
+using static Program;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -39,14 +40,6 @@ public class JobTests
         Application.LoadLevel(index);
         level = Level.current;
         Frames(1);
-    }
-
-    private static void Frames(int count, float seconds = 0.02f)
-    {
-        for (int i = 0; i < count; i++)
-        {
-            Engine.Frame(seconds);
-        }
     }
 
     private void Hit(Collider col)

@@ -9,15 +9,15 @@ using static Program;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of the game's scripts, on scenes built by the example's builder, then the rules
-/// the jobs rest on. The stand-ins keep their state in statics, so each test starts from clean
-/// PlayerPrefs and input and a newly loaded level.
+/// One test for each thing the game's scripts do, on scenes built by the example's builder, then
+/// the rules those rest on. The stand-ins keep their state in statics, so each test starts from
+/// clean PlayerPrefs and input and a newly loaded level.
 /// </summary>
-public class JobTests
+public class ScriptTests
 {
     private Level level;
 
-    public JobTests()
+    public ScriptTests()
     {
         PlayerPrefs.DeleteAll();
         Input.keys.Clear();
